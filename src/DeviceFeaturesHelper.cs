@@ -1,0 +1,6 @@
+namespace WebviewProject
+{
+    public class DeviceFeaturesHelper
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace WebviewProject
+{
+    public class ErrorPage : ContentPage
+    {
+        public ErrorPage()
+        {
+            Content = new Label { Text = "No internet connection", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+        }
+    }
+}

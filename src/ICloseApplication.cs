@@ -1,0 +1,7 @@
+namespace WebviewProject
+{
+    public interface ICloseApplication
+    {
+        void closeApplication();
+    }
+}
