@@ -48,7 +48,7 @@ namespace Example
             MessagingCenter.Subscribe<object, string>(mainThread, "webviewUrl", (sender, url) => Console.WriteLine("webviewUrl: " + url));
             var app = new App();
             Home = (MainPage)((NavigationPage)app.MainPage).RootPage;
-            Web = new WebViewRenderer(Home.FindByName<WebView>("webViewElement"));
+            Web = new WebViewRenderer(WebView);
             app.MainPage.SendAppearing();
             //MainPage subscribes to the page's calls inside a Task.Run: wait for the last one
             SpinWait.SpinUntil(() =>
@@ -69,7 +69,8 @@ namespace Example
                 case "pull": Home.FindByName<RefreshView>("pr").IsRefreshing = true; break;
                 case "rotate": DeviceDisplay.Rotate((DisplayOrientation)Enum.Parse(typeof(DisplayOrientation), argument, true)); break;
                 case "go": Web.Go(argument); break;
-                case "page": Home.FindByName<HybridWebView>("webViewElement").InvokeAction(argument); break;
+                case "page": WebView.InvokeAction(argument); break;
+                case "tap": Home.FindByName<Button>(argument + "Button").SendClicked(); break;
                 case "open": MessagingCenter.Send<string>(argument, "ChangeWebViewKey"); break;
                 default: Console.WriteLine("unknown command"); break;
             }
@@ -80,12 +81,14 @@ namespace Example
         public static string Screen()
         {
             var splash = Home.FindByName<Image>("imageData");
-            var dialog = UserDialogs.Instance;
-            return $"url={Web.Url} splash={(splash.IsVisible ? "shown" : "hidden")}:{((FileImageSource)splash.Source).File}"
-                + $" webview={(Home.FindByName<WebView>("webViewElement").IsVisible ? "shown" : "hidden")} loading={(dialog.IsLoading ? dialog.Title : "none")}"
-                + $" top={((NavigationPage)Application.Current.MainPage).CurrentPage.GetType().Name} popups={PopupNavigation.Instance.PopupStack.Count}"
-                + $" refreshing={Home.FindByName<RefreshView>("pr").IsRefreshing}";
+            return $"url={Web.Url} splash={Shown(splash)}:{((FileImageSource)splash.Source).File} webview={Shown(WebView)}"
+                + $" loading={(UserDialogs.Instance.IsLoading ? UserDialogs.Instance.Title : "none")} top={((NavigationPage)Application.Current.MainPage).CurrentPage.GetType().Name}"
+                + $" popups={PopupNavigation.Instance.PopupStack.Count} refreshing={Home.FindByName<RefreshView>("pr").IsRefreshing}";
         }
+
+        static HybridWebView WebView => Home.FindByName<HybridWebView>("webViewElement");
+
+        static string Shown(VisualElement element) => element.IsVisible ? "shown" : "hidden";
     }
 
     //the phone's main thread: what is posted to it runs when the command loop pumps it

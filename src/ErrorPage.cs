@@ -6,7 +6,7 @@ namespace WebviewProject
     {
         public ErrorPage()
         {
-            Content = new Label { Text = "No internet connection", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            Content = new Label { Text = "No internet connection" };
         }
     }
 }

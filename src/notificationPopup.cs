@@ -7,7 +7,7 @@ namespace WebviewProject
     {
         public notificationPopup()
         {
-            Content = new Label { Text = "You have a new notification", HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            Content = new Label { Text = "You have a new notification" };
         }
     }
 }

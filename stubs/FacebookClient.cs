@@ -2,6 +2,7 @@
 // file that the FACEBOOK_ACCOUNT environment variable names, and cancels when none is named.
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -40,10 +41,7 @@ namespace Plugin.FacebookClient
             if (!string.IsNullOrEmpty(file))
             {
                 var account = JObject.Parse(File.ReadAllText(file));
-                var data = new JObject();
-                foreach (var field in fields)
-                    if (account[field] != null)
-                        data[field] = account[field];
+                var data = new JObject(fields.Where(field => account[field] != null).Select(field => new JProperty(field, account[field])));
                 answer = new FBEventArgs<string> { Data = data.ToString(), Status = FacebookActionStatus.Completed };
                 IsLoggedIn = true;
             }

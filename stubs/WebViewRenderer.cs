@@ -13,11 +13,7 @@ namespace Xamarin.Forms
         public WebViewRenderer(WebView view)
         {
             this.view = view;
-            view.PropertyChanged += (sender, e) =>
-            {
-                if (e.PropertyName == WebView.SourceProperty.PropertyName)
-                    Load();
-            };
+            view.PropertyChanged += (sender, e) => { if (e.PropertyName == "Source") Load(); };
             view.GoBackRequested += (sender, e) => Show(index - 1, WebNavigationEvent.Back);
             view.GoForwardRequested += (sender, e) => Show(index + 1, WebNavigationEvent.Forward);
             view.ReloadRequested += (sender, e) => Show(index, WebNavigationEvent.Refresh);
