@@ -1,10 +1,7 @@
 // The stand-in phone: it does the platform head's part (what MainActivity does on Android).
-using System;
 using System.Collections;
 using System.Collections.Concurrent;
-using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Acr.UserDialogs;
 using Rg.Plugins.Popup.Services;
 using WebviewProject;
@@ -29,15 +26,16 @@ namespace Example
 
         public static void Main(string[] args)
         {
-            Start();
-            Console.WriteLine(Screen());
+            Start(args.Length > 1 && args[0] == "--site" ? args[1] : null);
             string line;
             while (!Closed && (line = Console.ReadLine()) != null)
                 Console.WriteLine(Run(line));
         }
 
-        public static void Start()
+        public static void Start(string site = null)
         {
+            if (site != null)
+                App.SiteUrl = site;
             Forms.Init();
             DependencyService.Register<ICloseApplication, Program>();
             SynchronizationContext.SetSynchronizationContext(mainThread);
@@ -61,18 +59,17 @@ namespace Example
         //does one command as the user does it and tells what the screen shows then
         public static string Run(string line)
         {
-            var words = line.Split(new[] { ' ' }, 2);
+            var words = line.Split(' ', 2);
             var argument = words.Length > 1 ? words[1] : "";
             switch (words[0])
             {
                 case "back": Application.Current.MainPage.SendBackButtonPressed(); break;
                 case "pull": Home.FindByName<RefreshView>("pr").IsRefreshing = true; break;
-                case "rotate": DeviceDisplay.Rotate((DisplayOrientation)Enum.Parse(typeof(DisplayOrientation), argument, true)); break;
+                case "rotate": DeviceDisplay.Rotate(Enum.Parse<DisplayOrientation>(argument, true)); break;
                 case "go": Web.Go(argument); break;
                 case "page": WebView.InvokeAction(argument); break;
                 case "tap": Home.FindByName<Button>(argument + "Button").SendClicked(); break;
                 case "open": MessagingCenter.Send<string>(argument, "ChangeWebViewKey"); break;
-                default: Console.WriteLine("unknown command"); break;
             }
             mainThread.Pump();
             return Screen();
@@ -82,7 +79,7 @@ namespace Example
         {
             var splash = Home.FindByName<Image>("imageData");
             return $"url={Web.Url} splash={Shown(splash)}:{((FileImageSource)splash.Source).File} webview={Shown(WebView)}"
-                + $" loading={(UserDialogs.Instance.IsLoading ? UserDialogs.Instance.Title : "none")} top={((NavigationPage)Application.Current.MainPage).CurrentPage.GetType().Name}"
+                + $" loading={UserDialogs.Instance.Loading ?? "none"} top={((NavigationPage)Application.Current.MainPage).CurrentPage.GetType().Name}"
                 + $" popups={PopupNavigation.Instance.PopupStack.Count} refreshing={Home.FindByName<RefreshView>("pr").IsRefreshing}";
         }
 

@@ -4,6 +4,8 @@ namespace WebviewProject
 {
     public class App : Application
     {
+        public static string SiteUrl { get; set; } = "https://app.example";
+
         public App()
         {
             MainPage = new NavigationPage(new MainPage());

@@ -29,7 +29,7 @@ namespace WebviewProject
             Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Application.SetWindowSoftInputModeAdjust(this, WindowSoftInputModeAdjust.Resize);
             InitializeComponent();
             BindingContext = new MainViewModel(webViewElement);
-            webViewElement.Source = "https://app.example/";
+            webViewElement.Source = App.SiteUrl + "/";
             webViewElement.Navigating += WebViewPage_Navigating;
             webViewElement.Navigated += WebViewPage_Navigated;
             _deviceFeaturesHelper = new DeviceFeaturesHelper();
@@ -292,7 +292,7 @@ namespace WebviewProject
                 var client = new RestClient();
                 var request = new RestRequest()
                 {
-                    Resource = "https://app.example/mobile-external-login"
+                    Resource = App.SiteUrl + "/mobile-external-login"
                 };
                 request.AddHeader("Content-type", "application/json");
                 request.AddJsonBody(data);
@@ -300,7 +300,7 @@ namespace WebviewProject
                 var response = client.Post(request);
                 if (response.IsSuccessful)
                 {
-                    webViewElement.Source = "https://app.example" + response.Content;
+                    webViewElement.Source = App.SiteUrl + response.Content;
                 }
 
             }

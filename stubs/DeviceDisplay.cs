@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials' DeviceDisplay (the device's display): the host turns it.
+// Stand-in for Xamarin.Essentials' DeviceDisplay (the device's display): the host turns it as the user turns the phone.
 using System;
 
 namespace Xamarin.Essentials
@@ -20,7 +20,6 @@ namespace Xamarin.Essentials
         public static DisplayInfo MainDisplayInfo { get; private set; } = new DisplayInfo();
         public static event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged;
 
-        //the host turns the display as the user turns the phone
         public static void Rotate(DisplayOrientation orientation)
         {
             MainDisplayInfo = new DisplayInfo { Orientation = orientation };

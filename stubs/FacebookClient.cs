@@ -1,5 +1,5 @@
 // Stand-in for Plugin.FacebookClient (not served), a sign-in service: it signs in the account in the JSON
-// file that the FACEBOOK_ACCOUNT environment variable names, and cancels when none is named.
+// file that FACEBOOK_ACCOUNT names, answering its requested fields, and cancels when none is named.
 using System;
 using System.IO;
 using System.Linq;
@@ -33,12 +33,11 @@ namespace Plugin.FacebookClient
 
         public void Logout() => IsLoggedIn = false;
 
-        //answers with only the requested fields of the account
         public Task RequestUserDataAsync(string[] fields, string[] permissions, FacebookPermissionType permissionType)
         {
             var file = Environment.GetEnvironmentVariable("FACEBOOK_ACCOUNT");
             var answer = new FBEventArgs<string> { Status = FacebookActionStatus.Canceled };
-            if (!string.IsNullOrEmpty(file))
+            if (file != null)
             {
                 var account = JObject.Parse(File.ReadAllText(file));
                 var data = new JObject(fields.Where(field => account[field] != null).Select(field => new JProperty(field, account[field])));

@@ -1,5 +1,5 @@
-// Stand-in for the Xamarin.Forms platform that Forms.Init sets up on a phone: it answers the platform
-// calls that Forms makes here (main-thread work runs at once) and draws, times and fetches nothing.
+// Stand-in for the Xamarin.Forms platform that Forms.Init sets up on a phone: it answers the calls that Forms
+// makes here (main-thread work runs at once).
 using System;
 using System.Reflection;
 using Xamarin.Forms.Internals;

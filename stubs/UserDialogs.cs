@@ -6,15 +6,12 @@ namespace Acr.UserDialogs
     public class UserDialogs
     {
         public static UserDialogs Instance { get; } = new UserDialogs();
-        public bool IsLoading { get; private set; }
-        public string Title { get; private set; }
 
-        public void ShowLoading(string title = null, MaskType? maskType = null)
-        {
-            IsLoading = true;
-            Title = title;
-        }
+        //the loading dialog's title while it shows, else null
+        public string Loading { get; private set; }
 
-        public void HideLoading() => IsLoading = false;
+        public void ShowLoading(string title = null, MaskType? maskType = null) => Loading = title ?? "";
+
+        public void HideLoading() => Loading = null;
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the platform's web view renderer: it keeps the history and reports each navigation
-// through IWebViewController; it fetches nothing.
+// Stand-in for the platform's web view renderer: a history that reports each navigation; it fetches nothing.
 using System.Collections.Generic;
 
 namespace Xamarin.Forms

@@ -1,6 +1,5 @@
-using System;
-using System.IO;
-using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Acr.UserDialogs;
 using Example;
 using Rg.Plugins.Popup.Services;
@@ -10,14 +9,15 @@ using Xunit;
 
 namespace Tests
 {
-    //each test starts the app on the stand-in phone; they share its statics, so they run one at a time
     public class JobsTests
     {
+        static readonly string site = App.SiteUrl;
         readonly StringWriter output = new StringWriter();
 
         public JobsTests()
         {
             Console.SetOut(output);
+            App.SiteUrl = site;
             Program.Start();
         }
 
@@ -26,10 +26,8 @@ namespace Tests
         [Fact]
         public void StartShowsTheSiteOnceTheFirstNavigationHidesTheSplash()
         {
-            var navigation = Assert.IsType<NavigationPage>(Application.Current.MainPage);
-            Assert.Same(Program.Home, navigation.CurrentPage);
-            Assert.Equal("https://app.example/", ((UrlWebViewSource)WebView.Source).Url);
-            Assert.Contains("splash=hidden:splash_screen.png webview=shown", Program.Screen());
+            Assert.Same(Program.Home, ((NavigationPage)Application.Current.MainPage).CurrentPage);
+            Assert.StartsWith("url=https://app.example/ splash=hidden:splash_screen.png webview=shown", Program.Screen());
         }
 
         [Fact]
@@ -45,10 +43,10 @@ namespace Tests
         public void ANavigationShowsLoadingUntilNavigatedAndSendsItsUrl()
         {
             string loading = null;
-            WebView.Navigating += (sender, e) => loading = UserDialogs.Instance.IsLoading ? UserDialogs.Instance.Title : null;
+            WebView.Navigating += (sender, e) => loading = UserDialogs.Instance.Loading;
             Assert.Contains("loading=none", Program.Run("go https://app.example/a"));
             Assert.Equal("Loading", loading);
-            Assert.Contains("webviewUrl: https://app.example/" + Environment.NewLine + "webviewUrl: https://app.example/a", output.ToString());
+            Assert.Equal($"webviewUrl: {site}/\nwebviewUrl: {site}/a\n", output.ToString());
         }
 
         [Fact]
@@ -64,7 +62,7 @@ namespace Tests
         public void BackGoesBackInTheWebThenClosesTheApp()
         {
             Program.Run("go https://app.example/a");
-            Assert.StartsWith("url=https://app.example/ ", Program.Run("back"));
+            Assert.StartsWith($"url={site}/ ", Program.Run("back"));
             Assert.False(Program.Closed);
             Program.Run("back");
             Assert.True(Program.Closed);
@@ -74,8 +72,8 @@ namespace Tests
         public void TheOnScreenButtonsGoBackAndForward()
         {
             Program.Run("go https://app.example/a");
-            Assert.StartsWith("url=https://app.example/ ", Program.Run("tap back"));
-            Assert.StartsWith("url=https://app.example/a ", Program.Run("tap forward"));
+            Assert.StartsWith($"url={site}/ ", Program.Run("tap back"));
+            Assert.StartsWith($"url={site}/a ", Program.Run("tap forward"));
         }
 
         [Fact]
@@ -93,6 +91,44 @@ namespace Tests
         public void ANotificationOpensItsUrl()
         {
             Assert.StartsWith("url=https://app.example/news ", Program.Run("open https://app.example/news"));
+        }
+
+        [Fact]
+        public void FacebookSignInOpensThePathThatTheSiteAnswers()
+        {
+            var account = Path.GetTempFileName();
+            File.WriteAllText(account, "{\"email\":\"ann@example.com\",\"first_name\":\"Ann\",\"last_name\":\"Lee\"}");
+            Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", account);
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port;
+            port.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url + "/");
+            listener.Start();
+            var posted = new List<string>();
+            var status = 200;
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    posted.Add(new StreamReader(context.Request.InputStream).ReadToEnd());
+                    context.Response.StatusCode = status;
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                        writer.Write("/account/ann");
+                }
+            });
+            Program.Start(url);
+            Assert.StartsWith($"url={url}/account/ann ", Program.Run("page callFacebookNative"));
+            Assert.Equal("{\"Email\":\"ann@example.com\",\"FullName\":\"Ann Lee\"}", posted.Single());
+            status = 500;
+            Program.Start(url);
+            Assert.StartsWith($"url={url}/ ", Program.Run("page callFacebookNative"));
+            Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", null);
+            Program.Run("page callFacebookNative");
+            Assert.Equal(2, posted.Count);
+            listener.Stop();
         }
     }
 }
