@@ -129,6 +129,7 @@ namespace Tests
             Program.Run("page callFacebookNative");
             Assert.Equal(2, posted.Count);
             listener.Stop();
+            File.Delete(account);
         }
     }
 }
