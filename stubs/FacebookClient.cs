@@ -1,5 +1,5 @@
 // Stand-in for Plugin.FacebookClient (not served), a sign-in service: it signs in the account in the JSON
-// file that FACEBOOK_ACCOUNT names, answering its requested fields, and cancels when none is named.
+// file that FACEBOOK_ACCOUNT names, else cancels.
 using System;
 using System.IO;
 using System.Linq;

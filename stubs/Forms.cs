@@ -1,5 +1,4 @@
-// Stand-in for the Xamarin.Forms platform that Forms.Init sets up on a phone: it answers the calls that Forms
-// makes here (main-thread work runs at once).
+// Stand-in for the Xamarin.Forms platform that Forms.Init sets up on a phone; main-thread work runs at once.
 using System;
 using System.Reflection;
 using Xamarin.Forms.Internals;
