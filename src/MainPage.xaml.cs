@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json;
@@ -158,7 +159,8 @@ namespace WebviewProject
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
-                Navigation.PushAsync(new ErrorPage());
+                if (!(Navigation.NavigationStack.Last() is ErrorPage))
+                    Navigation.PushAsync(new ErrorPage());
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
             }
         }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using Acr.UserDialogs;
@@ -85,6 +86,13 @@ namespace Tests
             Assert.IsType<notificationPopup>(PopupNavigation.Instance.PopupStack.Last());
             UserDialogs.Instance.ShowLoading("Loading");
             Assert.Contains("loading=none top=ErrorPage", Program.Run("page noInternet"));
+        }
+
+        [Fact]
+        public void OfflineANavigationPushesOneErrorPage()
+        {
+            Assert.Contains("top=MainPage", Process.Start(new ProcessStartInfo("sh", "-c \"echo back | unshare -n dotnet Example.dll\"")
+                { RedirectStandardOutput = true }).StandardOutput.ReadToEnd());
         }
 
         [Fact]
