@@ -185,10 +185,7 @@ namespace WebviewProject
             checkConnectivity();
 
             //send webview url to subscribers
-            string url = e.Url;
-
-
-            MessagingCenter.Send<object, string>(this, "webviewUrl", url);
+            MessagingCenter.Send<object, string>(this, "webviewUrl", e.Url);
 
             if (!imageData.IsVisible)
             {
@@ -247,7 +244,7 @@ namespace WebviewProject
                         case FacebookActionStatus.Completed:
 
                             //user data response will deserialize to model
-                            var facebookProfile = await System.Threading.Tasks.Task.Run(() =>
+                            var facebookProfile = await Task.Run(() =>
                             {
                                 return JsonConvert.DeserializeObject<FacebookProfile>(e.Data);
                             });
