@@ -22,9 +22,9 @@ namespace WebviewProject
         }
 
         public Command RefreshCommand { get; set; }
-        Xamarin.Forms.WebView _webView;
+        WebView _webView;
 
-        public MainViewModel(Xamarin.Forms.WebView webView)
+        public MainViewModel(WebView webView)
         {
             _webView = webView;
             RefreshCommand = new Command(RefreshExecute);
